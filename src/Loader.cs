@@ -12,9 +12,9 @@ namespace NORTALIA
     {
         void Awake()
         {
-            GameObject gameObject = new GameObject("MetalMetals");
-            DontDestroyOnLoad(gameObject);
-            gameObject.AddComponent<Main>();
+            GameObject metalMetals = new GameObject("MetalMetals");
+            DontDestroyOnLoad(metalMetals);
+            metalMetals.AddComponent<Main>();
         }
     }
 }
